@@ -17,7 +17,7 @@ namespace UnityEngine {
 		public override bool Equals(object o) => o is Object b && this == b;
 		public override int GetHashCode() => base.GetHashCode();
 		public static T FindObjectOfType<T>() where T : Object =>
-			GameObject.all.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+			GameObject.Live<T>().FirstOrDefault();
 		public static void Destroy(Object obj) {
 			obj.destroyed = true;
 			if (obj is GameObject g) { GameObject.all.Remove(g); g.components.ForEach(c => c.destroyed = true); }
@@ -27,6 +27,8 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		internal static List<GameObject> all = new List<GameObject>();
 		internal List<Component> components = new List<Component>();
+		// The components of type T on live, active objects.
+		internal static IEnumerable<T> Live<T>() => all.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<T>();
 		public string tag = "Untagged";
 		public int layer;
 		public bool activeSelf { get; private set; } = true;
@@ -108,7 +110,7 @@ namespace UnityEngine {
 	public static class Physics {
 		// Moves every non-kinematic body under gravity; the course's terrain is the plane y = 0.
 		public static void Simulate(float step) {
-			foreach (var rb in GameObject.all.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<Rigidbody>()) {
+			foreach (var rb in GameObject.Live<Rigidbody>()) {
 				if (rb.isKinematic) continue;
 				rb.velocity.y -= 9.81f * step;
 				rb.transform.position += rb.velocity * step;
