@@ -211,7 +211,7 @@ public class horseController : MonoBehaviour {
 				GameManager.Instance.Nextlvl.SetActive(true);
 				  GameManager.Instance.PF.text = "You Win";
   				// The next level unlocks only after a clean round with every barrier passed.
-  				PlayerPrefs.SetInt ("maxopen",GameManager.Instance.currentlvl+1);}else{
+  				PlayerPrefs.SetInt ("maxopen",Mathf.Max(PlayerPrefs.GetInt ("maxopen"),GameManager.Instance.currentlvl+1));}else{
 				GameManager.Instance.Nextlvl.SetActive(false);
   				GameManager.Instance.PF.text = "You took "+numbersuccess.ToString()+" hardles of "+GameManager.Instance.barriers.Length.ToString();}
 			GameManager.Instance.PopupWin.SetActive(true);

@@ -95,7 +95,7 @@ namespace UnityEngine {
 		public static Vector3 operator /(Vector3 v, float f) => new Vector3(v.x / f, v.y / f, v.z / f);
 	}
 
-	public static class Mathf { public static float Abs(float f) => Math.Abs(f); }
+	public static class Mathf { public static float Abs(float f) => Math.Abs(f); public static int Max(int a, int b) => Math.Max(a, b); }
 	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	public enum KeyCode { Space }
 	public enum ForceMode { Impulse }

@@ -136,6 +136,12 @@ public class JobTests : IDisposable {
 		Assert.Equal(0, s.game.CameraMain.transform.eulerAngles.y);
 		Assert.Contains("User Win", console.ToString());
 		Assert.Contains("\"win\"", console.ToString());
+		// Winning an earlier level again keeps the later levels open.
+		s.Dispose();
+		Begin();
+		Clear(3);
+		s.Hit("end");
+		Assert.Equal(3, PlayerPrefs.GetInt("maxopen"));
 	}
 
 	[Fact]
