@@ -142,7 +142,7 @@ public class horseController : MonoBehaviour {
 			}
 		}
 		else
-		{	clips[3].Play();
+		{	if (!clips[3].isPlaying){clips[3].Play();}
 			if (Mathf.Abs(joy.x) < 0.2f && Mathf.Abs(joy.y) <= 0.2f){
 //===========================================animation stay===========================================
 				if (!ridden.IsPlaying("rider_stay")&&!ridden.IsPlaying("rider_jump")){ridden.CrossFade("rider_stay");}

@@ -135,8 +135,11 @@ namespace UnityEngine {
 
 	public class AudioSource : Component {
 		public float volume = 1;
+		float started;
 		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
+		// Play starts the clip again from its beginning; time is how far it has played.
+		public void Play() { isPlaying = true; started = Time.time; }
+		public float time => Time.time - started;
 	}
 
 	public static class Time {

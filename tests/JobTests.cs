@@ -60,6 +60,8 @@ public class JobTests : IDisposable {
 		Assert.True(s.horse.horse.IsPlaying("horse_" + horseClip) && s.horse.ridden.IsPlaying("rider_" + riderClip));
 		Assert.Equal(heading, s.horse.transform.eulerAngles.y, 2);
 		Assert.Equal(distance, Math.Sign(p.z) * Math.Sqrt(p.x * p.x + p.z * p.z), 1);
+		// The walk sound plays through: it is not restarted every frame.
+		Assert.True(s.horse.clips[3].time > 0);
 	}
 
 	[Fact]
