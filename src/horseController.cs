@@ -96,14 +96,14 @@ public class horseController : MonoBehaviour {
 				numberfalis++;
 				numbersuccess--;
 				col.gameObject.layer = 1;
-				GameManager.Instance.barriers[currentbarrier].SetActive(true);
+				if (currentbarrier<GameManager.Instance.barriers.Length){GameManager.Instance.barriers[currentbarrier].SetActive(true);}
 		}
 		if (col.gameObject.layer == 10){
 				clips[4].Play();
 				numberfalis++;
 				numbersuccess--;
 				col.gameObject.layer = 1;
-				GameManager.Instance.barriers[currentbarrier].SetActive(true);
+				if (currentbarrier<GameManager.Instance.barriers.Length){GameManager.Instance.barriers[currentbarrier].SetActive(true);}
 		}
 	}
 	//========================================method Move==============================================
